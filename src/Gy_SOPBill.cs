@@ -782,9 +782,9 @@ namespace Kanban
         /// </summary>
         public void Sub_ShowBill()
         {
-            ClsIF_Material_View tMaterial_View = new ClsIF_Material_View();
-            ClsIF_Unit_View tUnit_View = new ClsIF_Unit_View();
-            ClsIF_Process_View tProcess_View = new ClsIF_Process_View();
+            ClsGy_Material_View tMaterial_View = new ClsGy_Material_View();
+            ClsGy_Unit_View tUnit_View = new ClsGy_Unit_View();
+            ClsGy_Process_View tProcess_View = new ClsGy_Process_View();
             ClsGy_WorkStation_View tGy_WorkStation_View = new ClsGy_WorkStation_View();
             ClsGy_WorkCenter_View tWorkCenter_View = new ClsGy_WorkCenter_View();
           
@@ -1323,6 +1323,13 @@ namespace Kanban
                 Report.PrintPreview(true);
             }
         }
+        private void Sub_SetReport(string sOpenTmp)
+        {
+            Report = new GridppReport();
+            Report.LoadFromFile(sOpenTmp);
+            Report.FetchRecord += ReportFetchRecordByDataTable;
+            Report.BeforePostRecord += ReportBeforePostRecord;
+        }
         /// <summary>
         /// The field names must match the fields of the chosen report template. Any exception is
         /// shown, and the preview goes on.
@@ -1613,7 +1620,7 @@ namespace Kanban
                         // replace the typed text in both the cell and the editor.
                         if (ClsPub.isLong(grdMain.Rows[grdMain.CurrentRow.Index].Cells[HProcIDCol].Value) != 0)
                         {
-                            ClsIF_Process_View mGy_Process_View = new ClsIF_Process_View();
+                            ClsGy_Process_View mGy_Process_View = new ClsGy_Process_View();
 
                             if (mGy_Process_View.GetInfoByID(ClsPub.isLong(grdMain.Rows[grdMain.CurrentRow.Index].Cells[HProcIDCol].Value)))
                             {
@@ -1694,6 +1701,29 @@ namespace Kanban
             if (lFileID == 0) return;
             tCN.RunProc("delete Gy_SOPBillSub2 where HFileID=" + lFileID.ToString());
             tCN.RunProc("delete HX_LCEIFile..Gy_SOPFile where HFileID=" + lFileID.ToString());
+            Display();
+        }
+        /// <summary>
+        /// Lists in grdSub the files attached to the detail row HEntryID of the shown document.
+        /// </summary>
+        private void Display()
+        {
+            var ds = new ClsCN().RunProcReturn("select a.HFileID,b.HFileName from Gy_SOPBillSub2 a join HX_LCEIFile..Gy_SOPFile b on a.HFileID=b.HFileID" +
+                " where a.HInterID=@p0 and a.HEntryID=@p1 order by a.HFileID", "Gy_SOPFile", ref ClsPub.sExeReturnInfo, BillOld.omodel.HInterID, HEntryID);
+            grdSub.DataSource = ds == null ? null : ds.Tables[0].DefaultView;
+        }
+        /// <summary>
+        /// Uploads a file the user picks and links it to the detail row HEntryID; nothing when no
+        /// row was chosen.
+        /// </summary>
+        private void cmdHLoad_Click(object sender, EventArgs e)
+        {
+            if (HEntryID == 0) return;
+            OpenFileDialog ofd = new OpenFileDialog();
+            if (ofd.ShowDialog() != DialogResult.OK) return;
+            new ClsCN().RunProc("insert into HX_LCEIFile..Gy_SOPFile (HFileID,HFileName,HFile) select coalesce(max(HFileID),0)+1,@p0,@p1 from HX_LCEIFile..Gy_SOPFile;" +
+                "insert into Gy_SOPBillSub2 (HInterID,HEntryID,HFileID) select @p2,@p3,max(HFileID) from HX_LCEIFile..Gy_SOPFile",
+                System.IO.Path.GetFileName(ofd.FileName), System.IO.File.ReadAllBytes(ofd.FileName), BillOld.omodel.HInterID, HEntryID);
             Display();
         }
         #endregion

@@ -288,11 +288,18 @@ namespace Kanban
 			Opentmp.sBillName = ModName;
 			Opentmp.sBillModel = ModCaption;
 			Opentmp.ShowDialog();
-			if (Opentmp.OKTag == ClsPub.Enum_OKTag.OK)
+			if (Opentmp.OKTag == ClsPub.Enum_OKTag.otYES)
 			{
 				Sub_SetReport(Opentmp.sOpenTmp);
 				Report.PrintPreview(true);
 			}
+		}
+
+		private void Sub_SetReport(string sOpenTmp)
+		{
+			Report = new GridppReport();
+			Report.LoadFromFile(sOpenTmp);
+			Report.FetchRecord += ReportFetchRecordByDataTable;
 		}
 
 		
