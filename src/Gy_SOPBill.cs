@@ -1711,6 +1711,7 @@ namespace Kanban
             var ds = new ClsCN().RunProcReturn("select a.HFileID,b.HFileName from Gy_SOPBillSub2 a join HX_LCEIFile..Gy_SOPFile b on a.HFileID=b.HFileID" +
                 " where a.HInterID=@p0 and a.HEntryID=@p1 order by a.HFileID", "Gy_SOPFile", ref ClsPub.sExeReturnInfo, BillOld.omodel.HInterID, HEntryID);
             grdSub.DataSource = ds == null ? null : ds.Tables[0].DefaultView;
+            Xt_BaseBillFun.DisplayGrid(grdSub, this.Name, "", 0);
         }
         /// <summary>
         /// Uploads a file the user picks and links it to the detail row HEntryID; nothing when no

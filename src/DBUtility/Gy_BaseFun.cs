@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Data;
 using System.IO;
 using System.Text;
@@ -89,13 +90,10 @@ namespace DBUtility
         /// </summary>
         private static string GridText(DataGridView grd)
         {
-            System.Collections.Generic.List<DataGridViewColumn> cols = new System.Collections.Generic.List<DataGridViewColumn>();
-            DataGridViewColumn c = grd.Columns.GetFirstColumn(DataGridViewElementStates.Visible);
-            while (c != null)
-            {
-                cols.Add(c);
-                c = grd.Columns.GetNextColumn(c, DataGridViewElementStates.Visible, DataGridViewElementStates.None);
-            }
+            List<DataGridViewColumn> cols = new List<DataGridViewColumn>();
+            foreach (DataGridViewColumn c in grd.Columns)
+                if (c.Visible) cols.Add(c);
+            cols.Sort(delegate (DataGridViewColumn x, DataGridViewColumn y) { return x.DisplayIndex.CompareTo(y.DisplayIndex); });
             StringBuilder b = new StringBuilder();
             for (int i = 0; i < cols.Count; i++)
             {

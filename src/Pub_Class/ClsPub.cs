@@ -76,6 +76,7 @@ namespace Pub_Class
         #region ----隐藏列----
         public static void HideGridView(DataGridView grd, string sKey, string sAppPath)
         {
+            DBUtility.Xt_BaseBillFun.ApplyGridVisible(grd, sKey, sAppPath);
         }
         #endregion
     }
