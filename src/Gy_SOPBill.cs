@@ -1155,9 +1155,9 @@ namespace Kanban
                                 grdMain.Rows[sRow].Cells[HProcIDCol].Value = m_Process_View.oModel.HItemID.ToString();
                                 grdMain.Rows[sRow].Cells[HProcNumberCol].Value = m_Process_View.oModel.HNumber;
                                 grdMain.Rows[sRow].Cells[HProcNameCol].Value = m_Process_View.oModel.HName;
-                                // The open editor shows the chosen name; the number itself is
-                                // written to the cell above.
-                                oEdit.Text = m_Process_View.oModel.HName ;
+                                // The open editor shows the chosen number, which it writes back to
+                                // the cell when the edit ends.
+                                oEdit.Text = m_Process_View.oModel.HNumber ;
 
                                 #endregion
                             }
@@ -1167,6 +1167,7 @@ namespace Kanban
                                 grdMain.Rows[sRow].Cells[HProcIDCol].Value = 0;
                                 grdMain.Rows[sRow].Cells[HProcNumberCol].Value = "";
                                 grdMain.Rows[sRow].Cells[HProcNameCol].Value = "";
+                                oEdit.Text = "";
                                 #endregion
                             }
                             break;
@@ -1178,7 +1179,7 @@ namespace Kanban
                                 grdMain.Rows[sRow].Cells[HCenterIDCol].Value = m_WorkCenter_View.oModel.HItemID.ToString();
                                 grdMain.Rows[sRow].Cells[HCenterNumberCol].Value = m_WorkCenter_View.oModel.HNumber;
                                 grdMain.Rows[sRow].Cells[HCenterNameCol].Value = m_WorkCenter_View.oModel.HName;
-                                oEdit.Text = m_WorkCenter_View.oModel.HName;
+                                oEdit.Text = m_WorkCenter_View.oModel.HNumber;
                                 #endregion
                             }
                             else
@@ -1187,6 +1188,7 @@ namespace Kanban
                                 grdMain.Rows[sRow].Cells[HCenterIDCol].Value = 0;
                                 grdMain.Rows[sRow].Cells[HCenterNumberCol].Value = "";
                                 grdMain.Rows[sRow].Cells[HCenterNameCol].Value = "";
+                                oEdit.Text = "";
                                 #endregion
                             }
                             break;
@@ -1198,7 +1200,7 @@ namespace Kanban
                                 grdMain.Rows[sRow].Cells[HWorkStationIDCol].Value = m_WorkStation_View.oModel.HItemID.ToString();
                                 grdMain.Rows[sRow].Cells[HWorkStationNumberCol].Value = m_WorkStation_View.oModel.HNumber;
                                 grdMain.Rows[sRow].Cells[HWorkStationNameCol].Value = m_WorkStation_View.oModel.HName;
-                                oEdit.Text = m_WorkStation_View.oModel.HName;
+                                oEdit.Text = m_WorkStation_View.oModel.HNumber;
                                 #endregion
                             }
                             else
@@ -1207,6 +1209,7 @@ namespace Kanban
                                 grdMain.Rows[sRow].Cells[HWorkStationIDCol].Value = 0;
                                 grdMain.Rows[sRow].Cells[HWorkStationNumberCol].Value = "";
                                 grdMain.Rows[sRow].Cells[HWorkStationNameCol].Value = "";
+                                oEdit.Text = "";
                                 #endregion
                             }
                             break;
