@@ -1718,11 +1718,11 @@ namespace Kanban
         }
         /// <summary>
         /// Uploads a file the user picks and links it to the detail row HEntryID; nothing when no
-        /// row was chosen.
+        /// row of the shown document was chosen (showing or clearing a document empties grdSub).
         /// </summary>
         private void cmdHLoad_Click(object sender, EventArgs e)
         {
-            if (HEntryID == 0) return;
+            if (HEntryID == 0 || grdSub.DataSource == null) return;
             OpenFileDialog ofd = new OpenFileDialog();
             if (ofd.ShowDialog() != DialogResult.OK) return;
             new ClsCN().RunProc("insert into HX_LCEIFile..Gy_SOPFile (HFileID,HFileName,HFile) select coalesce(max(HFileID),0)+1,@p0,@p1 from HX_LCEIFile..Gy_SOPFile;" +

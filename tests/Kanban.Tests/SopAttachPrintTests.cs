@@ -113,6 +113,10 @@ namespace Kanban.Tests
             Assert.Equal(new[] { "甲.txt", "b.png" }, Files());
             Assert.Equal(1, Count("select * from HX_LCEIFile..Gy_SOPFile f join Gy_SOPBillSub2 s on s.HFileID=f.HFileID" +
                 " where f.HFileName='b.png' and s.HInterID=@p0 and s.HEntryID=1 and f.HFile=@p1", InterID, new byte[] { 98, 98 }));
+            // A new document has no chosen row, whatever was picked before.
+            Click("xz");
+            UI.Run(() => C<Button>("cmdHLoad").PerformClick());
+            Assert.Equal(3, Count("select * from Gy_SOPBillSub2"));
         }
 
         [Fact]
