@@ -70,8 +70,18 @@ namespace Kanban.Tests
                     }
                     else if (queue.Count > 0)
                     {
-                        try { queue.Dequeue()(f); }
-                        catch (Exception ex) { errors.Add(ex.ToString()); f.Close(); }
+                        // Run after this tick, so that a message box the handler opens is answered too.
+                        Action<Form> handler = queue.Dequeue();
+                        f.BeginInvoke(new Action(() =>
+                        {
+                            try { handler(f); }
+                            catch (Exception ex) { errors.Add(ex.ToString()); }
+                            if (!f.IsDisposed && f.Visible && f.DialogResult == DialogResult.None)
+                            {
+                                errors.Add("window left open " + f.GetType().Name + " " + f.Text);
+                                f.Close();
+                            }
+                        }));
                     }
                     else
                     {
