@@ -1,6 +1,6 @@
-using System;
 using System.Windows.Forms;
 using gregn6Lib;
+using Pub_Class;
 namespace BLL
 {
     public class Utility
@@ -13,7 +13,7 @@ namespace BLL
         /// </summary>
         public static void FillRecordToReport(IGridppReport report, DataGridView grid, DataGridView printGrid, int keyCol)
         {
-            if (report == null || grid == null || keyCol < 0 || keyCol >= grid.ColumnCount)
+            if (keyCol < 0 || keyCol >= grid.ColumnCount)
             {
                 return;
             }
@@ -37,24 +37,11 @@ namespace BLL
             }
         }
         /// <summary>
-        /// The text the cell shows; its value when the grid cannot format it.
+        /// The text the cell shows.
         /// </summary>
         private static string CellText(DataGridViewCell oCell)
         {
-            object o;
-            try
-            {
-                o = oCell.FormattedValue;
-            }
-            catch (Exception)
-            {
-                o = oCell.Value;
-            }
-            if (o == null || o == DBNull.Value || o is System.Drawing.Image)
-            {
-                return "";
-            }
-            return o.ToString();
+            return ClsPub.isStrNull(oCell.FormattedValue);
         }
         #endregion
     }

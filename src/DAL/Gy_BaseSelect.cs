@@ -46,11 +46,8 @@ namespace DAL
             {
                 if (bDropDown)
                 {
-                    // kept on the screen that holds the point
-                    Rectangle r = Screen.FromPoint(new Point(x, y)).WorkingArea;
                     oFrm.StartPosition = FormStartPosition.Manual;
-                    oFrm.Location = new Point(Math.Max(r.Left, Math.Min(x, r.Right - oFrm.Width)),
-                        Math.Max(r.Top, Math.Min(y, r.Bottom - oFrm.Height)));
+                    oFrm.Location = new Point(x, y);
                 }
                 else
                 {
