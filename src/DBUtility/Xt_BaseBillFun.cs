@@ -28,7 +28,6 @@ namespace DBUtility
         /// </summary>
         public static void Sub_ClearBill(Control oGroup)
         {
-            if (oGroup == null) return;
             foreach (Control c in oGroup.Controls)
             {
                 if (c is TextBoxBase)
@@ -53,7 +52,6 @@ namespace DBUtility
         /// </summary>
         public static void initGridFst(DataGridView grd, string sKey)
         {
-            if (grd == null) return;
             if (grd.DataSource != null) grd.DataSource = null;
             grd.AllowUserToAddRows = false;
             grd.AllowUserToDeleteRows = false;
@@ -70,7 +68,6 @@ namespace DBUtility
         /// </summary>
         public static void initGridList(DataGridView grd, string sKey)
         {
-            if (grd == null) return;
             grd.ReadOnly = true;
             grd.AllowUserToAddRows = false;
             grd.AllowUserToDeleteRows = false;
@@ -85,7 +82,6 @@ namespace DBUtility
         /// </summary>
         public static void initGridLast(string sEditCols, string sSumCols, ClsGridViewSum oSumGrid)
         {
-            if (oSumGrid == null) return;
             oSumGrid.EditCols = ParseCols(sEditCols);
             oSumGrid.SumCols = ParseCols(sSumCols);
             SetSumGrid(oSumGrid);
@@ -94,7 +90,6 @@ namespace DBUtility
         private static List<int> ParseCols(string s)
         {
             List<int> l = new List<int>();
-            if (s == null) return l;
             foreach (string p in s.Split(','))
             {
                 int i;
@@ -111,7 +106,7 @@ namespace DBUtility
         /// </summary>
         public static bool AllowEdit(bool grdStatus, ClsGridViewSum oSumGrid, int iCol)
         {
-            if (!grdStatus || oSumGrid == null) return true;
+            if (!grdStatus) return true;
             return !oSumGrid.EditCols.Contains(iCol);
         }
         #endregion
@@ -124,7 +119,6 @@ namespace DBUtility
         /// </summary>
         public static void SetSumGrid(ClsGridViewSum oSumGrid)
         {
-            if (oSumGrid == null || oSumGrid.ogrdMain == null) return;
             DataGridView grd = oSumGrid.ogrdMain;
             if (oSumGrid.NoCol >= 0 && oSumGrid.NoCol < grd.ColumnCount)
             {
@@ -235,7 +229,6 @@ namespace DBUtility
         /// </summary>
         public static void AddRow(ClsGridViewSum oSumGrid)
         {
-            if (oSumGrid == null || oSumGrid.ogrdMain == null) return;
             DataGridView grd = oSumGrid.ogrdMain;
             if (grd.DataSource != null || grd.ColumnCount == 0) return;
             grd.Rows.Add();
@@ -248,7 +241,6 @@ namespace DBUtility
         /// </summary>
         public static void DelRow(ClsGridViewSum oSumGrid)
         {
-            if (oSumGrid == null || oSumGrid.ogrdMain == null) return;
             DataGridView grd = oSumGrid.ogrdMain;
             if (grd.DataSource != null || grd.CurrentRow == null || grd.CurrentRow.IsNewRow) return;
             int r = grd.CurrentRow.Index;
@@ -266,13 +258,10 @@ namespace DBUtility
         }
 
         /// <summary>
-        /// True when the cell at (Row, Col) holds no value, blank text or 0 (also when the row or
-        /// column does not exist).
+        /// True when the cell at (Row, Col) holds no value, blank text or 0.
         /// </summary>
         public static bool IsNullRow(int Row, int Col, DataGridView grd)
         {
-            if (grd == null || Row < 0 || Row >= grd.Rows.Count || Col < 0 || Col >= grd.ColumnCount)
-                return true;
             string s = ClsPub.isStrNull(grd.Rows[Row].Cells[Col].Value).Trim();
             if (s == "") return true;
             double d;
@@ -287,9 +276,7 @@ namespace DBUtility
         /// </summary>
         public static int Fun_GetCol(string sCol, DataGridView grd)
         {
-            if (grd == null || sCol == null) return -1;
             string s = sCol.Trim();
-            if (s == "") return -1;
             foreach (DataGridViewColumn c in grd.Columns)
                 if (string.Equals(c.Name, s, StringComparison.OrdinalIgnoreCase)) return c.Index;
             foreach (DataGridViewColumn c in grd.Columns)
@@ -317,16 +304,8 @@ namespace DBUtility
         /// </summary>
         public static void DefaultGridView(DataGridView grd, string sKey)
         {
-            if (grd == null) return;
-            try
-            {
-                string f = LayoutFile(grd, sKey, ClsPub.AppPath);
-                if (File.Exists(f)) File.Delete(f);
-            }
-            catch (Exception)
-            {
-                // The file may be locked or read-only; the widths are still reset below.
-            }
+            string f = LayoutFile(grd, sKey, ClsPub.AppPath);
+            if (File.Exists(f)) File.Delete(f);
             foreach (DataGridViewColumn c in grd.Columns)
                 c.Width = Math.Max(100, c.MinimumWidth);
         }
@@ -337,7 +316,6 @@ namespace DBUtility
         /// </summary>
         public static void DisplayGrid(DataGridView grd, string sKey, string sFrozen, int iCol)
         {
-            if (grd == null) return;
             ApplyLayout(grd, sKey, ClsPub.AppPath, true, true);
             if (sFrozen == "是" && iCol >= 0 && iCol < grd.ColumnCount)
             {
@@ -351,7 +329,6 @@ namespace DBUtility
         /// </summary>
         public static void CancelFrozenCol(DataGridView grd)
         {
-            if (grd == null) return;
             for (int i = grd.ColumnCount - 1; i >= 0; i--)
                 grd.Columns[i].Frozen = false;
         }
@@ -383,24 +360,11 @@ namespace DBUtility
         }
 
         /// <summary>
-        /// The layout file of a grid under a key: sAppPath/GridSet/&lt;key&gt;_&lt;grid name&gt;.txt
-        /// (the program's folder when sAppPath is empty).
+        /// The layout file of a grid under a key: sAppPath/GridSet/&lt;key&gt;_&lt;grid name&gt;.txt.
         /// </summary>
         internal static string LayoutFile(DataGridView grd, string sKey, string sAppPath)
         {
-            string root = string.IsNullOrEmpty(sAppPath) ? AppDomain.CurrentDomain.BaseDirectory : sAppPath;
-            string name = SafeName(sKey) + "_" + SafeName(grd.Name) + ".txt";
-            return Path.Combine(Path.Combine(root, "GridSet"), name);
-        }
-
-        private static string SafeName(string s)
-        {
-            if (s == null) return "";
-            StringBuilder b = new StringBuilder();
-            char[] bad = Path.GetInvalidFileNameChars();
-            foreach (char ch in s)
-                b.Append(Array.IndexOf(bad, ch) >= 0 ? '_' : ch);
-            return b.ToString();
+            return Path.Combine(Path.Combine(sAppPath, "GridSet"), sKey + "_" + grd.Name + ".txt");
         }
 
         private static string ColKey(DataGridViewColumn c)
@@ -421,24 +385,15 @@ namespace DBUtility
         }
 
         /// <summary>
-        /// Reads the stored layout: column key -> (width, visible). Empty when there is no file
-        /// or it cannot be read; lines that do not parse are skipped.
+        /// Reads the stored layout: column key -> (width, visible). Empty when there is no file;
+        /// lines that do not parse are skipped.
         /// </summary>
         private static Dictionary<string, KeyValuePair<int, bool>> ReadLayout(string sFile)
         {
             Dictionary<string, KeyValuePair<int, bool>> d =
                 new Dictionary<string, KeyValuePair<int, bool>>(StringComparer.OrdinalIgnoreCase);
-            string[] lines;
-            try
-            {
-                if (!File.Exists(sFile)) return d;
-                lines = File.ReadAllLines(sFile, Encoding.UTF8);
-            }
-            catch (Exception)
-            {
-                return d;
-            }
-            foreach (string line in lines)
+            if (!File.Exists(sFile)) return d;
+            foreach (string line in File.ReadAllLines(sFile, Encoding.UTF8))
             {
                 string[] p = line.Split('\t');
                 if (p.Length < 3) continue;
@@ -457,7 +412,7 @@ namespace DBUtility
         /// </summary>
         internal static void ApplyLayout(DataGridView grd, string sKey, string sAppPath, bool bWidth, bool bVisible)
         {
-            if (grd == null || grd.ColumnCount == 0) return;
+            if (grd.ColumnCount == 0) return;
             Dictionary<string, KeyValuePair<int, bool>> d = ReadLayout(LayoutFile(grd, sKey, sAppPath));
             foreach (KeyValuePair<string, KeyValuePair<int, bool>> e in d)
             {
@@ -481,7 +436,7 @@ namespace DBUtility
         /// </summary>
         internal static void WriteLayout(DataGridView grd, string sKey, string sAppPath, bool bKeepWidths)
         {
-            if (grd == null || grd.ColumnCount == 0) return;
+            if (grd.ColumnCount == 0) return;
             string f = LayoutFile(grd, sKey, sAppPath);
             Dictionary<string, KeyValuePair<int, bool>> old = bKeepWidths
                 ? ReadLayout(f) : new Dictionary<string, KeyValuePair<int, bool>>();
@@ -494,82 +449,37 @@ namespace DBUtility
                 if (bKeepWidths && old.TryGetValue(k, out o) && o.Key > 0) w = o.Key;
                 b.Append(k).Append('\t').Append(w.ToString()).Append('\t').Append(c.Visible ? "1" : "0").Append("\r\n");
             }
-            try
-            {
-                Directory.CreateDirectory(Path.GetDirectoryName(f));
-                File.WriteAllText(f, b.ToString(), new UTF8Encoding(false));
-            }
-            catch (Exception ex)
-            {
-                // Saving a layout never stops the window; the reason is left for whoever asks.
-                ClsPub.sExeReturnInfo = ex.Message;
-            }
+            Directory.CreateDirectory(Path.GetDirectoryName(f));
+            File.WriteAllText(f, b.ToString(), new UTF8Encoding(false));
         }
         #endregion
 
         #region ----看板设置----
         /// <summary>
-        /// Applies the board's Xt_KanbanSet row (HName = sName): HTitle into the label (and into
-        /// oCaption when given), HRows into iRows, HPageSeconds into the paging timer,
-        /// HReloadMinutes into the reload timer, HFontSize to the grid's cell and header fonts.
-        /// Nothing happens when there is no row; an empty title and values of 0 or less are
-        /// ignored. oTool is the board's tool strip (left as it is).
+        /// Applies the board's Xt_KanbanSet row (HName = sName): HTitle into the label, HRows into
+        /// iRows, HPageSeconds into the paging timer, HReloadMinutes into the reload timer,
+        /// HFontSize to the grid. Nothing happens when there is no row; an empty title and values
+        /// of 0 or less are ignored. oTool and oCaption are not used.
         /// </summary>
         public static void initKanBan(string sName, DataGridView grd, ToolStrip oTool, ToolStripLabel oLabel,
             Control oCaption, ref int iRows, System.Windows.Forms.Timer timerPage, System.Windows.Forms.Timer timerReload)
         {
-            DataSet ds;
             string sInfo = "";
-            try
-            {
-                ds = new ClsCN().RunProcReturn(
-                    "select HName,HTitle,HRows,HPageSeconds,HReloadMinutes,HFontSize from Xt_KanbanSet where HName=@p0",
-                    "Xt_KanbanSet", ref sInfo, sName);
-            }
-            catch (Exception ex)
-            {
-                ClsPub.sExeReturnInfo = ex.Message;
-                return;
-            }
-            if (ds == null || ds.Tables.Count == 0 || ds.Tables[0].Rows.Count == 0) return;
+            DataSet ds = new ClsCN().RunProcReturn("select HTitle,HRows,HPageSeconds,HReloadMinutes,HFontSize from Xt_KanbanSet where HName=@p0",
+                "Xt_KanbanSet", ref sInfo, sName);
+            if (ds == null || ds.Tables[0].Rows.Count == 0) return;
             DataRow dr = ds.Tables[0].Rows[0];
-            DataColumnCollection cols = ds.Tables[0].Columns;
-
-            string sTitle = cols.Contains("HTitle") ? ClsPub.isStrNull(dr["HTitle"]).Trim() : "";
-            if (sTitle != "")
-            {
-                if (oLabel != null) oLabel.Text = sTitle;
-                if (oCaption != null) oCaption.Text = sTitle;
-            }
-            int n = cols.Contains("HRows") ? ClsPub.isInt(dr["HRows"]) : 0;
-            if (n > 0) iRows = n;
-            long ms = cols.Contains("HPageSeconds") ? (long)ClsPub.isDouble(dr["HPageSeconds"]) * 1000L : 0;
-            if (ms > 0 && timerPage != null) timerPage.Interval = (int)Math.Min(ms, int.MaxValue);
-            ms = cols.Contains("HReloadMinutes") ? (long)ClsPub.isDouble(dr["HReloadMinutes"]) * 60000L : 0;
-            if (ms > 0 && timerReload != null) timerReload.Interval = (int)Math.Min(ms, int.MaxValue);
-            float fSize = cols.Contains("HFontSize") ? (float)ClsPub.isDouble(dr["HFontSize"]) : 0;
-            if (fSize > 0 && fSize < 200 && grd != null) SetGridFont(grd, fSize);
-        }
-
-        private static Font ResizeFont(Font f, float fSize)
-        {
-            return new Font(f.FontFamily, fSize, f.Style, GraphicsUnit.Point, f.GdiCharSet);
-        }
-
-        private static void SetGridFont(DataGridView grd, float fSize)
-        {
-            Font cell = ResizeFont(grd.DefaultCellStyle.Font ?? grd.Font, fSize);
-            grd.DefaultCellStyle.Font = cell;
-            if (grd.RowsDefaultCellStyle.Font != null) grd.RowsDefaultCellStyle.Font = ResizeFont(grd.RowsDefaultCellStyle.Font, fSize);
-            if (grd.AlternatingRowsDefaultCellStyle.Font != null)
-                grd.AlternatingRowsDefaultCellStyle.Font = ResizeFont(grd.AlternatingRowsDefaultCellStyle.Font, fSize);
-            Font head = ResizeFont(grd.ColumnHeadersDefaultCellStyle.Font ?? grd.Font, fSize);
-            grd.ColumnHeadersDefaultCellStyle.Font = head;
-            grd.RowTemplate.Height = Math.Max(23, cell.Height + 8);
-            foreach (DataGridViewRow r in grd.Rows)
-                r.Height = grd.RowTemplate.Height;
-            if (grd.ColumnHeadersHeightSizeMode != DataGridViewColumnHeadersHeightSizeMode.AutoSize)
-                grd.ColumnHeadersHeight = Math.Max(grd.ColumnHeadersHeight, head.Height * 2 + 8);
+            if (ClsPub.isStrNull(dr["HTitle"]).Trim() != "") oLabel.Text = ClsPub.isStrNull(dr["HTitle"]).Trim();
+            if (ClsPub.isInt(dr["HRows"]) > 0) iRows = ClsPub.isInt(dr["HRows"]);
+            if (ClsPub.isInt(dr["HPageSeconds"]) > 0) timerPage.Interval = ClsPub.isInt(dr["HPageSeconds"]) * 1000;
+            if (ClsPub.isInt(dr["HReloadMinutes"]) > 0) timerReload.Interval = ClsPub.isInt(dr["HReloadMinutes"]) * 60000;
+            float fSize = (float)ClsPub.isDouble(dr["HFontSize"]);
+            if (fSize <= 0) return;
+            Font f = grd.DefaultCellStyle.Font ?? grd.Font;
+            grd.DefaultCellStyle.Font = new Font(f.FontFamily, fSize, f.Style, GraphicsUnit.Point, f.GdiCharSet);
+            f = grd.ColumnHeadersDefaultCellStyle.Font ?? grd.Font;
+            grd.ColumnHeadersDefaultCellStyle.Font = new Font(f.FontFamily, fSize, f.Style, GraphicsUnit.Point, f.GdiCharSet);
+            grd.RowTemplate.Height = Math.Max(23, grd.DefaultCellStyle.Font.Height + 8);
         }
         #endregion
     }
