@@ -66,11 +66,6 @@ namespace Kanban
 			this.Close();
 		}
 
-		private void cmdCancel_Click(object sender, EventArgs e)
-		{
-			this.DialogResult = DialogResult.Cancel;
-			this.Close();
-		}
 		#endregion
 
 		protected override void Dispose(bool disposing)
@@ -120,7 +115,7 @@ namespace Kanban
 			this.cmdCancel.Size = new Size(75, 25);
 			this.cmdCancel.TabIndex = 3;
 			this.cmdCancel.Text = "取消";
-			this.cmdCancel.Click += new EventHandler(this.cmdCancel_Click);
+			this.cmdCancel.DialogResult = DialogResult.Cancel;
 			// Gy_GridView_Hide
 			this.AcceptButton = this.cmdOK;
 			this.CancelButton = this.cmdCancel;

@@ -80,13 +80,6 @@ namespace Kanban
             this.DialogResult = DialogResult.OK;
             this.Close();
         }
-        private void cmdCancel_Click(object sender, EventArgs e)
-        {
-            sOpenTmp = "";
-            OKTag = ClsPub.Enum_OKTag.otNO;
-            this.DialogResult = DialogResult.Cancel;
-            this.Close();
-        }
         private void lstTmp_DoubleClick(object sender, EventArgs e)
         {
             if (lstTmp.SelectedIndex >= 0)
@@ -125,7 +118,7 @@ namespace Kanban
             this.cmdCancel.Name = "cmdCancel";
             this.cmdCancel.Size = new Size(75, 25);
             this.cmdCancel.Text = "取消";
-            this.cmdCancel.Click += new EventHandler(this.cmdCancel_Click);
+            this.cmdCancel.DialogResult = DialogResult.Cancel;
             // Gy_OpenTmp
             this.AcceptButton = this.cmdOK;
             this.CancelButton = this.cmdCancel;

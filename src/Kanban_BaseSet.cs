@@ -122,11 +122,6 @@ namespace Kanban
             this.DialogResult = DialogResult.OK;
             this.Close();
         }
-        private void cmdCancel_Click(object sender, EventArgs e)
-        {
-            this.DialogResult = DialogResult.Cancel;
-            this.Close();
-        }
         #endregion
 
         private void InitializeComponent()
@@ -210,7 +205,7 @@ namespace Kanban
             this.cmdCancel.Name = "cmdCancel";
             this.cmdCancel.Size = new Size(75, 25);
             this.cmdCancel.Text = "取消";
-            this.cmdCancel.Click += new EventHandler(this.cmdCancel_Click);
+            this.cmdCancel.DialogResult = DialogResult.Cancel;
             // Kanban_BaseSet
             this.AcceptButton = this.cmdOK;
             this.CancelButton = this.cmdCancel;

@@ -30,11 +30,6 @@ namespace Pub_Control
             this.DialogResult = DialogResult.OK;
             this.Close();
         }
-        private void cmdCancel_Click(object sender, EventArgs e)
-        {
-            this.DialogResult = DialogResult.Cancel;
-            this.Close();
-        }
         #endregion
 
         private void InitializeComponent()
@@ -67,7 +62,7 @@ namespace Pub_Control
             this.cmdCancel.Name = "cmdCancel";
             this.cmdCancel.Size = new Size(75, 25);
             this.cmdCancel.Text = "取消";
-            this.cmdCancel.Click += new EventHandler(this.cmdCancel_Click);
+            this.cmdCancel.DialogResult = DialogResult.Cancel;
             // frmBillQueryCondition_New
             this.AcceptButton = this.cmdOK;
             this.CancelButton = this.cmdCancel;
