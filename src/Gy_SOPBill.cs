@@ -257,6 +257,8 @@ namespace Kanban
 
             g.DrawLine(p, new Point(txtHUpDater.Left, txtHUpDater.Top + txtHUpDater.Height), new Point(txtHUpDater.Left + txtHUpDater.Width, txtHUpDater.Top + txtHUpDater.Height));
             g.DrawLine(p, new Point(txtHUpDateDate.Left, txtHUpDateDate.Top + txtHUpDateDate.Height), new Point(txtHUpDateDate.Left + txtHUpDateDate.Width, txtHUpDateDate.Top + txtHUpDateDate.Height));
+            p.Dispose();
+            g.Dispose();
         }
         #endregion
         #region -----窗体定位过程----
@@ -650,6 +652,8 @@ namespace Kanban
         /// </summary>
         public void Sub_OperStatus()
         {
+            // The stamp shown so far is released before a new one, or none, takes its place.
+            if (pic1.Image != null) pic1.Image.Dispose();
             switch (BillStatus)
             {
                 case Enum_BillStatus.bsView://查看
@@ -1055,8 +1059,8 @@ namespace Kanban
             grdMain.Columns[HCenterNameCol].HeaderText = "工作中心";
             grdMain.Columns[HCenterNumberCol].HeaderText = "工作中心代码";
             grdMain.Columns[HWorkStationIDCol].HeaderText = "工位ID";
-            grdMain.Columns[HWorkStationNumberCol].HeaderText = "工位";
-            grdMain.Columns[HWorkStationNameCol].HeaderText = "工位代码";
+            grdMain.Columns[HWorkStationNumberCol].HeaderText = "工位代码";
+            grdMain.Columns[HWorkStationNameCol].HeaderText = "工位";
             grdMain.Columns[HSnoCol].HeaderText = "序号";
 
             grdMain.Columns[HRemarkCol].HeaderText = "备注";

@@ -96,9 +96,10 @@ namespace Kanban
 
 				
 				DSet = CN.RunProcReturn(vProcName, ViewName, ref ClsPub.sExeReturnInfo);
-				// On a failed call the grid keeps showing the previous data.
+				// On a failed call the operator is told, and the grid keeps showing the previous data.
 				if (DSet == null)
 				{
+					MessageBox.Show("看板数据读取失败!原因:" + ClsPub.sExeReturnInfo, "提示");
 					return;
 				}
 				Xt_BaseBillFun.CancelFrozenCol(grdMain);
@@ -119,8 +120,9 @@ namespace Kanban
 				s = "是";
 				Xt_BaseBillFun.DisplayGrid(grdMain,Name,s,iCol);
 			}
-			catch (Exception)
+			catch (Exception ex)
 			{
+				MessageBox.Show("看板数据读取失败!原因:" + ex.Message, "提示");
 			}
 		}
 
