@@ -1156,12 +1156,12 @@ namespace Kanban
                             if (m_Process_View.RefreshView())
                             {
                                 #region
-                                grdMain.Rows[sRow].Cells[HProcIDCol].Value = m_Process_View.oModel.HItemID.ToString();
-                                grdMain.Rows[sRow].Cells[HProcNumberCol].Value = m_Process_View.oModel.HNumber;
-                                grdMain.Rows[sRow].Cells[HProcNameCol].Value = m_Process_View.oModel.HName;
+                                grdMain.Rows[sRow].Cells[HProcIDCol].Value = m_Process_View.omodel.HItemID.ToString();
+                                grdMain.Rows[sRow].Cells[HProcNumberCol].Value = m_Process_View.omodel.HNumber;
+                                grdMain.Rows[sRow].Cells[HProcNameCol].Value = m_Process_View.omodel.HName;
                                 // The open editor shows the chosen number, which it writes back to
                                 // the cell when the edit ends.
-                                oEdit.Text = m_Process_View.oModel.HNumber ;
+                                oEdit.Text = m_Process_View.omodel.HNumber ;
 
                                 #endregion
                             }
@@ -1180,10 +1180,10 @@ namespace Kanban
                             if (m_WorkCenter_View.RefreshView())
                             {
                                 #region
-                                grdMain.Rows[sRow].Cells[HCenterIDCol].Value = m_WorkCenter_View.oModel.HItemID.ToString();
-                                grdMain.Rows[sRow].Cells[HCenterNumberCol].Value = m_WorkCenter_View.oModel.HNumber;
-                                grdMain.Rows[sRow].Cells[HCenterNameCol].Value = m_WorkCenter_View.oModel.HName;
-                                oEdit.Text = m_WorkCenter_View.oModel.HNumber;
+                                grdMain.Rows[sRow].Cells[HCenterIDCol].Value = m_WorkCenter_View.omodel.HItemID.ToString();
+                                grdMain.Rows[sRow].Cells[HCenterNumberCol].Value = m_WorkCenter_View.omodel.HNumber;
+                                grdMain.Rows[sRow].Cells[HCenterNameCol].Value = m_WorkCenter_View.omodel.HName;
+                                oEdit.Text = m_WorkCenter_View.omodel.HNumber;
                                 #endregion
                             }
                             else
@@ -1201,10 +1201,10 @@ namespace Kanban
                             if (m_WorkStation_View.RefreshView())
                             {
                                 #region
-                                grdMain.Rows[sRow].Cells[HWorkStationIDCol].Value = m_WorkStation_View.oModel.HItemID.ToString();
-                                grdMain.Rows[sRow].Cells[HWorkStationNumberCol].Value = m_WorkStation_View.oModel.HNumber;
-                                grdMain.Rows[sRow].Cells[HWorkStationNameCol].Value = m_WorkStation_View.oModel.HName;
-                                oEdit.Text = m_WorkStation_View.oModel.HNumber;
+                                grdMain.Rows[sRow].Cells[HWorkStationIDCol].Value = m_WorkStation_View.omodel.HItemID.ToString();
+                                grdMain.Rows[sRow].Cells[HWorkStationNumberCol].Value = m_WorkStation_View.omodel.HNumber;
+                                grdMain.Rows[sRow].Cells[HWorkStationNameCol].Value = m_WorkStation_View.omodel.HName;
+                                oEdit.Text = m_WorkStation_View.omodel.HNumber;
                                 #endregion
                             }
                             else
@@ -1436,8 +1436,8 @@ namespace Kanban
             ClsGy_Unit_View m_Gy_Unit_View = new ClsGy_Unit_View();
             if (m_Gy_Unit_View.RefreshView())
             {
-                txtHUnitID.Text = m_Gy_Unit_View.oModel.HName;
-                txtHUnitID.Tag = m_Gy_Unit_View.oModel.HItemID.ToString();
+                txtHUnitID.Text = m_Gy_Unit_View.omodel.HName;
+                txtHUnitID.Tag = m_Gy_Unit_View.omodel.HItemID.ToString();
             }
             else
             {

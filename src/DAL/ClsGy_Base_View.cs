@@ -18,14 +18,9 @@ namespace DAL
         /// </summary>
         public string WherePart = "";
         /// <summary>
-        /// The record read or picked. oModel is the same record under the other name.
+        /// The record read or picked.
         /// </summary>
         public ClsGy_BaseModel omodel = new ClsGy_BaseModel();
-        public ClsGy_BaseModel oModel
-        {
-            get { return omodel; }
-            set { omodel = value; }
-        }
         protected string TableName;
         protected string Caption;
         protected bool HasModel;
