@@ -274,8 +274,7 @@ namespace Kanban
         private void Gy_SOPBill_Load(object sender, EventArgs e)
         {
             dtpHDate.Value = System.DateTime.Today;
-            // 1 is the same index as HSnoCol.
-            oSumGrid.NoCol = 1;
+            oSumGrid.NoCol = HSnoCol;
             oSumGrid.ogrdMain = grdMain;
             oSumGrid.oGridsum = grdSum;
             this.Text = ModCaption;
@@ -574,12 +573,10 @@ namespace Kanban
         {
             BillStatus = Enum_BillStatus.bsAdd;
             Sub_OperStatus();
-            // The third argument is true here, as in Sub_AddBill.
             txtHBillNo.Text = ClsPub.CreateBillCode(BillNew.BillType, ref ClsPub.sExeReturnInfo, true);
             txtHBillNo.Enabled = true;
             txtHBillNo.Focus();
             txtHMaker.Text = ClsPub.CurUserName;
-            // -1 is passed to GetServerDate exactly as written.
             txtHMakeDate.Text = ClsPub.GetServerDate(-1);
             txtHChecker.Text = "";
             txtHCheckDate.Text = "";
@@ -1093,7 +1090,7 @@ namespace Kanban
         #region 事件处理 
         /// <summary>
         /// The name columns are refused without marking the row. Any other cell marks its row with
-        /// "*" in column 0.
+        /// "*" in the tag column.
         /// </summary>
         public bool CheckGridCell(Cell oCell)
         {
@@ -1107,7 +1104,7 @@ namespace Kanban
             {
                 return false;
             }
-            grdMain.Rows[row].Cells[0].Value = "*";
+            grdMain.Rows[row].Cells[HTagCol].Value = "*";
             oSumGrid.EditStatus = false;
             return true;
         }
@@ -1144,10 +1141,10 @@ namespace Kanban
             oSumGrid.EditStatus = true;
             switch (sKeyCode)
             {
-                // 118 is the key value of F7. F7 on a number column opens the matching lookup.
+                // F7 on a number column opens the matching lookup.
                 // Cancelling it resets that row's ID to 0 and blanks the number and name, which
                 // also excludes the row from saving.
-                case 118://F7                   
+                case (int)Keys.F7:
                     #region---处理F7
                     switch (sCol)
                     {
@@ -1221,7 +1218,7 @@ namespace Kanban
                     #endregion
                     break;
 
-                case 117://F6
+                case (int)Keys.F6:
                     int MCol;
                     MCol = sCol;
                     break;
@@ -1359,9 +1356,9 @@ namespace Kanban
         {
             try
             {
-                // grdPrint is a hidden grid passed along with grdMain; 3 is passed exactly as
-                // given.
-                BLL.Utility.FillRecordToReport((IGridppReport)Report, grdMain, grdPrint, 3);
+                // grdPrint is a hidden grid passed along with grdMain; only rows with a process
+                // are printed.
+                BLL.Utility.FillRecordToReport(Report, grdMain, grdPrint, HProcIDCol);
             }
             catch (Exception ex)
             {
