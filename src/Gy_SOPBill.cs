@@ -237,10 +237,8 @@ namespace Kanban
         /// </summary>
         private void Gy_SOPBill_Paint(object sender, PaintEventArgs e)
         {
-            Graphics g;
-            Pen p;
-            g = panel2.CreateGraphics();
-            p = new Pen(Color.Gray);
+            Graphics g = panel2.CreateGraphics();
+            Pen p = new Pen(Color.Gray);
             p.Width = 1;
 
             g.DrawLine(p, new Point(txtHMaker.Left, txtHMaker.Top + txtHMaker.Height), new Point(txtHMaker.Left + txtHMaker.Width, txtHMaker.Top + txtHMaker.Height));
@@ -921,18 +919,18 @@ namespace Kanban
                 return false;
             }
             //明细
-            bool nullRow = false;
+            bool hasRow = false;
             // At least one row must have a process ID (IsNullRow checks HProcIDCol); rows without
             // one are skipped at save.
             for (int i = 0; i < grdMain.RowCount; i++)
             {
                 if (!IsNullRow(i))
                 {
-                    nullRow = true;
+                    hasRow = true;
                     break;
                 }
             }
-            if (!nullRow)
+            if (!hasRow)
             {
                 MessageBox.Show("明细行不存在！", "提示");
                 return false;
@@ -943,7 +941,6 @@ namespace Kanban
         #region ---保存单据----
         private bool Sub_SaveBill()
         {
-            Model.ClsGy_SOPBillSub tSub = new Model.ClsGy_SOPBillSub();
             BillNew = new ClsGy_SOPBill();
             // Moving focus out of the grid ends any cell edit in progress, so the value being
             // typed reaches the cell before it is read below.
@@ -993,18 +990,18 @@ namespace Kanban
                 }
             }
             #endregion
-            bool me;
+            bool saved;
             // Only the database call is guarded; a failure returned as false is shown from
             // ClsPub.sExeReturnInfo below instead.
             try
             {
                 if (BillStatus == Enum_BillStatus.bsAdd)
                 {
-                    me = BillNew.AddBill(ref ClsPub.sExeReturnInfo);
+                    saved = BillNew.AddBill(ref ClsPub.sExeReturnInfo);
                 }
                 else
                 {
-                    me = BillNew.ModifyBill(BillNew.omodel.HInterID, ref ClsPub.sExeReturnInfo);
+                    saved = BillNew.ModifyBill(BillNew.omodel.HInterID, ref ClsPub.sExeReturnInfo);
                 }
             }
             catch (Exception ex)
@@ -1012,7 +1009,7 @@ namespace Kanban
                 MessageBox.Show("保存失败!原因:" + ex.Message, "提示");
                 return false;
             }
-            if (me)
+            if (saved)
             {
                 BillChange = true;
                 MessageBox.Show("单据存盘完毕!单据号:" + txtHBillNo.Text.Trim(), "提示");
@@ -1083,7 +1080,6 @@ namespace Kanban
             }
             else
             {
-                double Factor = 0;
             }
         }
         #endregion
@@ -1219,8 +1215,6 @@ namespace Kanban
                     break;
 
                 case (int)Keys.F6:
-                    int MCol;
-                    MCol = sCol;
                     break;
             }
 
@@ -1228,8 +1222,7 @@ namespace Kanban
         private void grdMain_CellBeginEdit(object sender,
             System.Windows.Forms.DataGridViewCellCancelEventArgs e)
         {
-            int iCol = 0;
-            iCol = grdMain.CurrentCell.ColumnIndex;
+            int iCol = grdMain.CurrentCell.ColumnIndex;
             // A true result from AllowEdit cancels the edit.
             if (Xt_BaseBillFun.AllowEdit(grdStatus, oSumGrid, iCol))
             {
@@ -1615,11 +1608,11 @@ namespace Kanban
                     // The typed text is copied into the cell first so the drop-down filters on
                     // what the user has entered so far.
                     grdMain.Rows[grdMain.CurrentRow.Index].Cells[grdMain.CurrentCell.ColumnIndex].Value = EditingControl.Text;
-                    string Fun_DataValue = ClsPub.isStrNull(grdMain.Rows[grdMain.CurrentRow.Index].Cells[grdMain.CurrentCell.ColumnIndex].Value);
+                    string sText = ClsPub.isStrNull(grdMain.Rows[grdMain.CurrentRow.Index].Cells[grdMain.CurrentCell.ColumnIndex].Value);
 
                     if (grdMain.CurrentCell.ColumnIndex == HProcNumberCol)
                     {
-                        ClsBaseDownSelect_InterFace.SetGridByProc(grdMain, Fun_DataValue, grdMain.CurrentRow.Index, HProcIDCol, px, py);
+                        ClsBaseDownSelect_InterFace.SetGridByProc(grdMain, sText, grdMain.CurrentRow.Index, HProcIDCol, px, py);
                         // A non-zero ID means a match was picked. Its stored number and name then
                         // replace the typed text in both the cell and the editor.
                         if (ClsPub.isLong(grdMain.Rows[grdMain.CurrentRow.Index].Cells[HProcIDCol].Value) != 0)
@@ -1637,7 +1630,7 @@ namespace Kanban
                     }
                     else if (grdMain.CurrentCell.ColumnIndex == HCenterNumberCol)
                     {
-                        ClsBaseDownSelect_InterFace.SetGridByCenter(grdMain, Fun_DataValue, grdMain.CurrentRow.Index, HCenterIDCol, px, py);
+                        ClsBaseDownSelect_InterFace.SetGridByCenter(grdMain, sText, grdMain.CurrentRow.Index, HCenterIDCol, px, py);
                         if (ClsPub.isLong(grdMain.Rows[grdMain.CurrentRow.Index].Cells[HCenterIDCol].Value) != 0)
                         {
                             ClsGy_WorkCenter_View mGy_WorkCenter_View = new ClsGy_WorkCenter_View();
@@ -1652,7 +1645,7 @@ namespace Kanban
                     }
                     else if (grdMain.CurrentCell.ColumnIndex == HWorkStationNumberCol)
                     {
-                        ClsBaseDownSelect_InterFace.SetGridByStation(grdMain, Fun_DataValue, grdMain.CurrentRow.Index, HWorkStationIDCol, px, py);
+                        ClsBaseDownSelect_InterFace.SetGridByStation(grdMain, sText, grdMain.CurrentRow.Index, HWorkStationIDCol, px, py);
                         if (ClsPub.isLong(grdMain.Rows[grdMain.CurrentRow.Index].Cells[HWorkStationIDCol].Value) != 0)
                         {
                             ClsGy_WorkStation_View mGy_WorkStation_View = new ClsGy_WorkStation_View();
@@ -1777,8 +1770,7 @@ namespace Kanban
         {
 
             // Only the whole string is trimmed; the separate pieces are not.
-            string[] p = s.Trim().Split(separtor);
-            return p;
+            return s.Trim().Split(separtor);
 
         }
         #endregion
