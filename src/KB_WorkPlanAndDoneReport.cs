@@ -61,7 +61,7 @@ namespace Kanban
 		/// <summary>
 		/// Counts timer3 ticks between reloads.
 		/// </summary>
-		private int HQty = 0;
+		private int Timer3Ticks = 0;
 		private DataGridView dataGridView1;
 		private Label label9;
 		private DateTimePicker dtpHDate;
@@ -82,17 +82,12 @@ namespace Kanban
 			try
 			{
 				ClsCN CN = new ClsCN();
-				string vProcName = "";
-
-				string ssss = "";
-
-				
 
 				// The date text follows the current culture's short date format, and quotes are
 				// doubled because it is inlined into the exec string.
-				ssss = "'"+dtpHDate.Value.ToShortDateString().Replace("'", "''") + "'";
+				string sDate = "'"+dtpHDate.Value.ToShortDateString().Replace("'", "''") + "'";
 				
-				vProcName = "exec h_p_KB_WorkPlanAndDoneReport  " + ssss;
+				string vProcName = "exec h_p_KB_WorkPlanAndDoneReport  " + sDate;
 
 				
 				DSet = CN.RunProcReturn(vProcName, ViewName, ref ClsPub.sExeReturnInfo);
@@ -104,21 +99,13 @@ namespace Kanban
 				}
 				Xt_BaseBillFun.CancelFrozenCol(grdMain);
 				grdMain.DataSource = DSet.Tables[0].DefaultView;
-				string s = "";
-				s = Gy_BaseFun.GetTotalCols(DSet);
-				string[] _Cols = s.Split(new char[]
-				{
-					Convert.ToChar(",")
-				});
-				oSumGrid.BuildTotalCols(_Cols);
+				oSumGrid.BuildTotalCols(Gy_BaseFun.GetTotalCols(DSet).Split(','));
 
 
 
 
 				int iCol = 10;
-				
-				s = "是";
-				Xt_BaseBillFun.DisplayGrid(grdMain,Name,s,iCol);
+				Xt_BaseBillFun.DisplayGrid(grdMain,Name,"是",iCol);
 			}
 			catch (Exception ex)
 			{
@@ -348,12 +335,12 @@ namespace Kanban
 		{
 			// Only every eleventh tick reloads the data. With the 30-minute designer interval that
 			// is one reload per 5.5 hours.
-			if (this.HQty < 10)
+			if (this.Timer3Ticks < 10)
 			{
-				this.HQty++;
+				this.Timer3Ticks++;
 				return;
 			}
-			this.HQty = 0;
+			this.Timer3Ticks = 0;
 			this.timer1.Enabled = true;
 		}
 
